@@ -1,0 +1,10 @@
+namespace fenrivo.Abstractions.Plans
+{
+    /// <summary>
+    /// Point in the flow from which an upgrade was offered.
+    /// </summary>
+    public enum UpgradeReferencePoint
+    {
+        CancelMarketing
+    }
+}
