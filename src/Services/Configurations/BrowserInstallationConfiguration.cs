@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using fenrivo.Abstractions.Configurations;
 using fenrivo.Exceptions;
-using fenrivo.Extensions;
 using fenrivo.Utilities;
 
 // ReSharper disable InconsistentNaming

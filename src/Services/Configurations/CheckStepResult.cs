@@ -13,10 +13,10 @@ namespace fenrivo.Services.Configurations
         /// <summary>
         /// Pass true to end the remaining file name checks.
         /// </summary>
-        public CheckStepResult(bool should_stop)
+        public CheckStepResult(bool shouldStop)
         {
             // Set once at construction; the result cannot be changed afterwards.
-            Should_stop = should_stop;
+            Should_stop = shouldStop;
         }
     }
 }

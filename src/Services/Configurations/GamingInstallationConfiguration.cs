@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using fenrivo.Abstractions.Configurations;
-using fenrivo.Extensions;
 
 namespace fenrivo.Services.Configurations
 {

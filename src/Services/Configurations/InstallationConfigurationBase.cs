@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using fenrivo.Abstractions.Configurations;
 using fenrivo.Exceptions;
-using fenrivo.Extensions;
 using fenrivo.Services.Configurations.Recovery;
 using fenrivo.Utilities;
 
@@ -38,6 +37,11 @@ namespace fenrivo.Services.Configurations
         {
             _logger = logger;
         }
+
+        /// <summary>
+        /// True when one of this configuration's file-name parts occurs in the name.
+        /// </summary>
+        public bool applies_to(string name) => applicable_filename_parts.Any(x => name.Contains(x));
 
         public FileNameConfiguration get_file_name_configuration()
         {

@@ -1,4 +1,3 @@
-using fenrivo.Abstractions.Services.Configurations;
 using fenrivo.Utilities;
 using System.IO;
 

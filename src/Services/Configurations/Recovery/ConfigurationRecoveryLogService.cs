@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using fenrivo.Serialization;
-using fenrivo.Services.Configurations.Persistance;
 using fenrivo.Services.Configurations.Recovery.Models;
 using Newtonsoft.Json;
 
