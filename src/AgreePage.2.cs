@@ -39,9 +39,9 @@ namespace fenrivo  {
     }
 
     /// Interaction logic for ProgressPage3.xaml
-    public partial class ProgressPage3 : Page  {
+    public partial class ProgressPage1Branded : Page  {
 
-        public ProgressPage3() {
+        public ProgressPage1Branded() {
             InitializeComponent();
         }
 

@@ -12,11 +12,8 @@ using System.Text;
 
 using fenrivo.Abstractions;
 using fenrivo.Components.Base;
-using fenrivo.Components.Buttons;
-using fenrivo.Components.Headlines;
 using fenrivo.Components.Pages;
 using fenrivo.Services.Configurations;
-using fenrivo.Styles;
 using fenrivo.Utilities;
 using fenrivo.Views.Base;
 using Newtonsoft.Json.Linq;
@@ -53,10 +50,10 @@ namespace fenrivo
     CloseConfirmPageBase replace_confirm_page { get; set; }
     CloseConfirmMarketingPageBase close_marketing_page { get; set; }
     NotAgreeConfirmPage not_agree_confirm_page;
-    AgreePageSmall agree_page_small;
+    AgreePageBranded agree_page_small;
     TermsDisplayPageBase agree_page_new { get; set; }
     CloseWindowConfirmPageBranded close_window_confirm_page;
-    CancelCleanupPageBranded cancel_cleanup_page;
+    BrightCancelCleanupPage cancel_cleanup_page;
 
     public MainWindowUIProxyBranded(IWindowControl _window_control)
     {
@@ -304,7 +301,7 @@ namespace fenrivo
 
     protected override void show_agree_page_small()
     {
-      if (agree_page_small == null) agree_page_small = new AgreePageSmall(this);
+      if (agree_page_small == null) agree_page_small = new AgreePageBranded(this);
       window_control.SetPage(agree_page_small);
     }
 
@@ -382,7 +379,7 @@ namespace fenrivo
 
     protected override void show_close_cleanup_page()
     {
-      if (cancel_cleanup_page == null) cancel_cleanup_page = new CancelCleanupPageBranded();
+      if (cancel_cleanup_page == null) cancel_cleanup_page = new BrightCancelCleanupPage();
       window_control.SetPage(cancel_cleanup_page);
     }
 

@@ -73,12 +73,12 @@ namespace fenrivo.Services.Configurations
                 }
             }
 
-            return new AgreePageShared(uiProxy);
+            return new AgreePageSharedV2(uiProxy);
         }
 
         public EulaDisplayPageBase GetEulaDisplayPage(IEulaHandler uiProxy)
         {
-            return new EulaPageShared(uiProxy, ProductPlusItems.ToList());
+            return new EulaPageSharedV2(uiProxy, ProductPlusItems.ToList());
         }
         
         public TermsDisplayPageBase GetEulaTermsDisplayPage(ITermsHandler uiProxy)

@@ -1,5 +1,5 @@
 using fenrivo.Components;
-using fenrivo.Views.AgreeTest.Base;
+using fenrivo.Views.Base;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -6,7 +6,7 @@ using System.Windows.Documents;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Linq;
-using fenrivo.Views.AgreeTest.Base;
+using fenrivo.Views.Base;
 
 namespace fenrivo.Views.AgreeTest
 {
@@ -25,7 +25,7 @@ namespace fenrivo.Views.AgreeTest
             this.InitializePlusItems(plusItems);
             this.btn_panel_content = new AgreementButtonsPanel(
                 ui_proxy,
-                this.ui_proxy.product_name, 
+                ui_proxy.product_name, 
                 this.FindResource("BtnPanel_Shared_DecideText") as Style,
                 this.FindResource("BtnPanel_Shared_AlreadyMemberClarificationText") as Style,
                 this.FindResource("NormetiaButton_Shared") as Style, 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using fenrivo.Abstractions;
 using fenrivo.Abstractions.Models;
 using fenrivo.Components;
-using fenrivo.Utils.Diagnostics;
 using fenrivo.Views.Base;
 using System.Collections.Generic;
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using fenrivo.Abstractions;
+using fenrivo.Abstractions.Configurations;
 using fenrivo.Abstractions.Models;
 using fenrivo.Components;
 using fenrivo.Components.Base;
@@ -29,38 +30,17 @@ namespace fenrivo.Views.Base
             _ui_proxy = ui_proxy;
         }
 
-        protected void InitializePlusItems(Grid plusGrid, ICollection<PlusItemData> plusItems)
+        /// <summary>
+        /// The button panel's styles of a screen version.
+        /// </summary>
+        protected EulaButtonsPanelStyles GetBtnPanelStyles(EulaScreenVersion version)
         {
-            if (plusGrid is null)
-                return;
-
-            // A null plusItems throws here; only a null grid is skipped.
-            var items = plusItems.ToList();
-            for (var i = 0; i < items.Count; i++)
+            return new EulaButtonsPanelStyles
             {
-                var plus_item = new PlusListItem();
-                // FindResource throws if "PlusText_2" is missing from the page's reachable
-                // resources.
-                plus_item.plus_text_style = FindResource("PlusText_2") as Style;
-                plus_item.plus_image_source = "pack://application:,,,/fenrivo;component/Images/Icons/wavy_check_blue.png";
-                plus_item.plus_text = items[i].Text;
-
-                // Rows are appended, so Grid.SetRow(i) matches only when the grid starts with no
-                // row definitions.
-                plusGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                plusGrid.Children.Add(plus_item);
-                Grid.SetRow(plus_item, i);
-
-                // The first row gets only a bottom margin and the last only a top one, so adjacent
-                // rows sit 8 apart with no padding at the grid edges. With one item, only the
-                // first branch applies.
-                if (i == 0)
-                    plus_item.Margin = new Thickness(0, 0, 0, 4);
-                else if (i == items.Count - 1)
-                    plus_item.Margin = new Thickness(0, 4, 0, 0);
-                else
-                    plus_item.Margin = new Thickness(0, 4, 0, 4);
-            }
+                Button = FindResource(version == EulaScreenVersion.V2 ? "NormetiaButton_Agreement_v2" : "NormetiaButton_Shared") as Style,
+                Text = FindResource("BtnPanel_Shared_BtnText") as Style,
+                Sub_text = FindResource("BtnPanel_Shared_Btn_ClarificationText") as Style
+            };
         }
     }
 }

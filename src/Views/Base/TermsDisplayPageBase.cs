@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using fenrivo.Abstractions;
 using fenrivo.Components.Base;
 
-namespace fenrivo.Views.AgreeTest.Base
+namespace fenrivo.Views.Base
 {
   public class TermsDisplayPageBase : PageBase
   {

@@ -13,7 +13,7 @@ namespace fenrivo {
 	/// pages are built once and cached, so a later visit shows the same instance with its state
 	/// kept.
 	/// </summary>
-	public class SetupMainWindowUIProxy : MainWindowUIProxyBase, AB.ITermsHandler, AB.IProduct, AB.ICloseConfirmationHandler, AB.IFailHandler, AB.IEulaHandler {
+	public class MainWindowUIProxy : MainWindowUIProxyBase, AB.ITermsHandler, AB.IProduct, AB.ICloseConfirmationHandler, AB.IFailHandler, AB.IEulaHandler {
 
 		// The Main window is no longer a browser window. Instead, we use it to
 		// deal with all UI aspects: This means displaying each individual page,
@@ -43,7 +43,7 @@ namespace fenrivo {
 			get { return Conf.Instance.InstallerTypeName; }
 		}
 
-		public SetupMainWindowUIProxy(AB.IWindowControl _window_control, string product_name) {
+		public MainWindowUIProxy(AB.IWindowControl _window_control, string product_name) {
 			window_control = _window_control;
 			_product_name = product_name;
 
@@ -290,5 +290,42 @@ namespace fenrivo {
 		protected override void show_cleanup_finish_page() {
 		}
 
+		/// <summary>
+		/// The product part of an app id shown as a name: "win_normetia.gaming.normetia.org"
+		/// gives "Gaming".
+		/// </summary>
+		public static string get_installed_product_name(string appid) {
+			string[] parts = appid.Split('.');
+			string product = parts.Length > 1 ? parts[1] : "";
+			return product.Length == 0 ? "" : char.ToUpperInvariant(product[0]) + product.Substring(1);
+		}
+
+		/// <summary>
+		/// Answers the page that warns that an installation will be replaced: continue accepts
+		/// the replacement, close ends the setup.
+		/// </summary>
+		public class ReplacementConfirmHandler : AB.ICloseConfirmationHandler {
+			private readonly InstallFlow install_flow;
+
+			public ReplacementConfirmHandler(InstallFlow _install_flow) {
+				install_flow = _install_flow;
+			}
+
+			public string product_name {
+				get { return Conf.Instance.InstallerTypeName; }
+			}
+
+			public string perr_product_name {
+				get { return Conf.Instance.InstallerTypeName; }
+			}
+
+			public void user_selected_continue_after_closing_window() {
+				install_flow.user_accepted_replacement();
+			}
+
+			public void user_confirmed_closing_window() {
+				install_flow.user_confirmed_closing_window();
+			}
+		}
 	}
 }
