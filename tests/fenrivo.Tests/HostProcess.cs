@@ -16,21 +16,26 @@ namespace fenrivo.Tests
         private static readonly string HostDir = typeof(HostProcess).Assembly
             .GetCustomAttributes<AssemblyMetadataAttribute>().Single(a => a.Key == "HostDir").Value;
 
+        // Copies and starts one at a time: a file still open for writing cannot be started.
+        private static readonly object start_lock = new object();
+
         public static Process Start(string name, string temp_dir, params string[] args)
         {
             string exe = Path.Combine(HostDir, name);
-            if (!File.Exists(exe))
-            {
-                File.Copy(Path.Combine(HostDir, "fenrivo.Host"), exe);
-            }
-
             var info = new ProcessStartInfo(exe) { RedirectStandardOutput = true, UseShellExecute = false };
             foreach (var arg in args)
             {
                 info.ArgumentList.Add(arg);
             }
             info.Environment["TMPDIR"] = temp_dir + "/";
-            return Process.Start(info);
+            lock (start_lock)
+            {
+                if (!File.Exists(exe))
+                {
+                    File.Copy(Path.Combine(HostDir, "fenrivo.Host"), exe);
+                }
+                return Process.Start(info);
+            }
         }
 
         /// <summary>
