@@ -1,5 +1,6 @@
 using System.Windows;
 using fenrivo.Abstractions;
+using fenrivo.Components;
 using fenrivo.Views.Base;
 
 namespace fenrivo.Views
@@ -17,26 +18,18 @@ namespace fenrivo.Views
             Product_name = ui_proxy.product_name;
             DataContext = this;
             InitializeComponent();
-            if (isFullFlow)
+            var panel = new AgreementButtonsPanel(ui_proxy, ui_proxy.product_name,
+                FindResource("BtnPanel_Shared_AlreadyMemberClarificationText") as Style,
+                FindResource("NormetiaButton_Shared") as Style,
+                FindResource("NormetiaButton_Shared") as Style,
+                FindResource("BtnPanel_Shared_BtnText") as Style,
+                FindResource("BtnPanel_Shared_Btn_ClarificationText") as Style,
+                FindResource("LinkStyle_Shared_AlreadyMember") as Style, null);
+            if (!isFullFlow)
             {
-                already_member.Visibility = Visibility.Visible;
+                panel.member_text.Visibility = Visibility.Collapsed;
             }
-        }
-
-        private void agree_btn_Click(object sender, RoutedEventArgs e)
-        {
-            _ui_proxy.user_agreed_to_terms();
-        }
-
-        private void not_agree_btn_Click(object sender, RoutedEventArgs e)
-        {
-            _ui_proxy.user_refused_terms();
-        }
-
-        private void login_btn_Click(object sender, RoutedEventArgs e)
-        {
-            _ui_proxy.open_login_dialog(sender);
-            e.Handled = true;
+            btn_panel_content = panel;
         }
     }
 
