@@ -67,4 +67,13 @@ namespace fenrivo.Views
     {
         public AgreePageCs7(ITermsHandler ui_proxy) : base(ui_proxy, isFullFlow: false) { }
     }
+
+    /// <summary>
+    /// The licence and the terms on one page (the eula_terms_combo experiment), with the member
+    /// link.
+    /// </summary>
+    public class EulaTermsPage : AgreePageCs
+    {
+        public EulaTermsPage(ITermsHandler ui_proxy) : base(ui_proxy, isFullFlow: true) { }
+    }
 }
