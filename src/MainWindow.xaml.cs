@@ -49,7 +49,7 @@ namespace fenrivo
             WindowState = windowState;
         }
 
-        private void Window_ContentRendered(object sender, EventArgs e)
+        private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             if (!reported_ready)
             {
