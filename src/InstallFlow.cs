@@ -21,6 +21,8 @@ namespace fenrivo
         private InstallationTask task;
         // The consent page shown last, shown again when the user goes back after refusing.
         private Action consent_page;
+        // The cleanup tool's page shown last, shown again when the user goes on after the X.
+        private Action cleanup_page;
         private bool closing;
 
         public InstallFlow(AbstractUIProxy proxy)
@@ -40,7 +42,7 @@ namespace fenrivo
             proxy.prepare_ui();
             if (conf.InstallType == InstallationType.Cleanup)
             {
-                proxy.display_cleanup_start_page();
+                show_cleanup_page(proxy.display_cleanup_start_page);
             }
             else if (conf.Agree)
             {
@@ -131,7 +133,13 @@ namespace fenrivo
             }
         }
 
-        public void user_selected_continue_after_closing_window() => proxy.return_to_current_progress_page();
+        public void user_selected_continue_after_closing_window()
+        {
+            if (conf.InstallType == InstallationType.Cleanup)
+                cleanup_page();
+            else
+                proxy.return_to_current_progress_page();
+        }
 
         public void user_confirmed_closing_window() => close();
 
@@ -142,7 +150,7 @@ namespace fenrivo
         /// </summary>
         public void start_cleanup()
         {
-            proxy.display_cleanup_progress_page();
+            show_cleanup_page(proxy.display_cleanup_progress_page);
             run_then_post(() =>
             {
                 var directory = InstallationDirectoryService.Instance.GuessInstallationDirectory();
@@ -157,7 +165,7 @@ namespace fenrivo
                 {
                     log.err($"cannot remove {directory.FullName}: {ex.Message}");
                 }
-            }, proxy.display_cleanup_finish_page);
+            }, () => show_cleanup_page(proxy.display_cleanup_finish_page));
         }
 
         private void show_first_consent_page()
@@ -181,6 +189,12 @@ namespace fenrivo
         private void show_consent_page(Action show)
         {
             consent_page = show;
+            show();
+        }
+
+        private void show_cleanup_page(Action show)
+        {
+            cleanup_page = show;
             show();
         }
 

@@ -138,5 +138,18 @@ namespace fenrivo.Tests
             Assert.DoesNotContain("show_fail_page", proxy.Calls);
             silent_cdn.Stop();
         }
+
+        [Fact]
+        public void CleanupContinueAfterTheXReturnsToTheCleanupPage()
+        {
+            conf.InstallType = InstallationType.Cleanup;
+
+            flow.ui_is_ready();
+            flow.user_clicked_the_x_button();
+            Assert.Equal("show_close_window_confirm_page", proxy.Last);
+            flow.user_selected_continue_after_closing_window();
+
+            Assert.Equal("show_cleanup_start_page", proxy.Last);
+        }
     }
 }

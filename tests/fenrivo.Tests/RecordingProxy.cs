@@ -75,5 +75,6 @@ namespace fenrivo.Tests
         protected override void show_progress_page_3() => record();
         protected override void show_progress_page_4() => record();
         protected override void show_progress_page_congrats() => record();
+        protected override void show_cleanup_start_page() => record();
     }
 }
