@@ -179,9 +179,6 @@ namespace fenrivo
                 // Missing "ott" gives null, which still goes into the token URL. Any failure there
                 // is logged inside login_by_token and leaves Plus_user unset.
                 var ott = context.Request.QueryString["ott"];
-                // get_csrf is evaluated before login_by_token runs, and unlike login_by_token it
-                // catches nothing. A failed GET throws on this thread, so the listener is never
-                // stopped and the UI callback never runs.
                 login_by_token(ott, verifier, get_csrf());
                 listener.Stop();
                 // Update the UI.
@@ -392,10 +389,9 @@ namespace fenrivo
                     {
                         if (fields[k].IndexOf(name) != -1)
                         {
-                            // Takes the text between the first and second '=', so a value that
-                            // itself contains '=' is cut short. A matching field with no '='
-                            // throws IndexOutOfRange.
-                            value = fields[k].Split('=')[1];
+                            // Takes all the text after the first '='. A matching field with no
+                            // '=' throws IndexOutOfRange.
+                            value = fields[k].Split(new[] { '=' }, 2)[1];
                             break;
                         }
                     }
@@ -413,9 +409,18 @@ namespace fenrivo
             String csrf =  "";
             var get_req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(string.Format("https://{0}/", Conf.Instance.Hola_domain));
             get_req.Method = "GET";
-            using(var response = (System.Net.HttpWebResponse)get_req.GetResponse())
+            // A failed GET is caught here, as login_by_token catches its own, so the login thread
+            // still stops the listener and updates the UI.
+            try
             {
-                csrf = get_cookie_header(response.Headers,"XSRF-TOKEN");
+                using(var response = (System.Net.HttpWebResponse)get_req.GetResponse())
+                {
+                    csrf = get_cookie_header(response.Headers,"XSRF-TOKEN");
+                }
+            }
+            catch (Exception e)
+            {
+                log.err("get_csrf error: " + e.Message);
             }
             return csrf;
         }

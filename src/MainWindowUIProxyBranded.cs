@@ -508,7 +508,7 @@ namespace fenrivo
                 if (parts[k].IndexOf(name) != -1)
                 {
                   var cookieHeader = parts[k];
-                  value = cookieHeader.Split('=')[1];
+                  value = cookieHeader.Split(new[] { '=' }, 2)[1];
                   break;
                 }
               }
@@ -530,10 +530,18 @@ namespace fenrivo
       var value = "";
       var req = (HttpWebRequest)WebRequest.Create($"https://{Conf.Instance.Normetia_domain}/");
       req.Method = "GET";
-      // NOTE: GetResponse sometimes produce exception
-      using (HttpWebResponse res = (HttpWebResponse)req.GetResponse())
+      // NOTE: GetResponse sometimes produce exception. It is caught here, as login_by_token
+      // catches its own, so the login thread still stops the listener and returns to the UI.
+      try
       {
-        value = get_cookie_header(res.Headers, "XSRF-TOKEN");
+        using (HttpWebResponse res = (HttpWebResponse)req.GetResponse())
+        {
+          value = get_cookie_header(res.Headers, "XSRF-TOKEN");
+        }
+      }
+      catch (Exception e)
+      {
+        log.err("get_csrf error: " + e.Message);
       }
       return value;
     }
