@@ -99,11 +99,11 @@ namespace fenrivo
         {
             if (progress_page == null)
                 return;
-            // Exact type match, not "is". Only ProgressPage1Branded receives progress. The pages
-            // this class creates are other types, so for them this returns without updating.
-            if (progress_page.GetType() != typeof(ProgressPage1Branded))
+            // Exact type match, not "is". Only ProgressPage1BrandedPurple receives progress, so
+            // the congrats page that replaces it is left as it is.
+            if (progress_page.GetType() != typeof(ProgressPage1BrandedPurple))
                 return;
-            ((ProgressPage1Branded)progress_page).set_progress(per);
+            ((ProgressPage1BrandedPurple)progress_page).set_progress(per);
         }
 
         public override void post_in_ui_context(SendOrPostCallback cb, object state)
