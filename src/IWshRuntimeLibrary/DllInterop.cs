@@ -15,6 +15,12 @@ namespace IWshRuntimeLibrary
     public interface IWshShell
     {
         /// <summary>
+        /// Holds the four vtable slots before CreateShortcut (SpecialFolders, Environment, Run,
+        /// Popup), which this code does not call.
+        /// </summary>
+        void _VtblGap1_4();
+
+        /// <summary>
         /// Returns an IDispatch object that callers cast to IWshShortcut before use.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
