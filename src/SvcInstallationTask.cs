@@ -166,6 +166,9 @@ namespace fenrivo
 
             if(!install_ok)
             {
+                // Stopped without the final 100, so no progress follows the failure.
+                stop_progress = true;
+                progress_thread.Join();
                 Task_state = State.END_FAIL;
                 emit_installation_finished(false);
             }
@@ -183,7 +186,8 @@ namespace fenrivo
 
         private void start_progress_thread()
         {
-            // run the fake timer that simulates progress
+            // run the fake timer that simulates progress; a retry runs it again from 0
+            stop_progress = false;
             progress_thread = new Thread(() =>
             {
                 int p = 0;
