@@ -104,13 +104,8 @@ namespace fenrivo
         public override void show_fail_page(string fail_reason, bool retry)
         {
 
-            // The reason and retry flag are fixed when the page is first built; later calls show
-            // the same page even if they pass a different reason or retry value.
-            if (fail_page == null)
-            {
-                fail_page = new BrightFailPage(this, fail_reason, retry);
-
-            }
+            // Built anew each time, so a later failure shows its own reason and retry value.
+            fail_page = new BrightFailPage(this, fail_reason, retry);
             window_control.SetPage(fail_page);
 
         }

@@ -83,11 +83,8 @@ namespace fenrivo {
 		// This is the fail page which appears when there is a fail.
 
 		public override void show_fail_page(string fail_reason, bool retry) {
-			// Only the first call builds the page. Later calls reuse it, so a new fail_reason or
-			// retry value is not shown.
-			if (fail_page == null) {
-				fail_page = new BrightFailPage(this, fail_reason, /* retry = */ retry);
-			}
+			// Built anew each time, so a later failure shows its own reason and retry value.
+			fail_page = new BrightFailPage(this, fail_reason, /* retry = */ retry);
 
 			window_control.SetPage(fail_page);
 		}
