@@ -55,14 +55,14 @@ namespace fenrivo
 
         public override void show_fail_page(string fail_reason, bool retry)
         {
-            // The payload is built by concatenation, so fail_reason goes into a quoted field
-            // unescaped and its characters land in the payload as they are.
-            _webSocketServerWrapper.SendCommand("fail_page", "{fail_reason: \"" + fail_reason + "\", retry: " + (retry ? "true" : "false") + "}");
+            // fail_reason goes in as a quoted, escaped string, so quotes, backslashes and line
+            // breaks in it keep the payload whole.
+            _webSocketServerWrapper.SendCommand("fail_page", "{fail_reason: " + Newtonsoft.Json.JsonConvert.ToString(fail_reason) + ", retry: " + (retry ? "true" : "false") + "}");
         }
 
         public override void set_page_title(string title)
         {
-            // The title is inserted into the payload the same way, without escaping.
+            // The title is inserted into the payload without escaping.
             _webSocketServerWrapper.SendCommand("set_page_title", "{title: \"" + title + "\"}");
         }
 
