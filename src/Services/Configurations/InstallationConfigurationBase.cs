@@ -64,9 +64,12 @@ namespace fenrivo.Services.Configurations
                     break;
 
                 ApplyCommonFileNamePostChecks(name);
-                proc = get_parent_process(proc);
+                var parent = get_parent_process(proc);
+                proc.Dispose();
+                proc = parent;
                 name = proc?.ProcessName.ToLower(CultureInfo.InvariantCulture);
             }
+            proc?.Dispose();
 
             return file_name_config;
         }

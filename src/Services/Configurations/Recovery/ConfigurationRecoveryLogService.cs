@@ -54,7 +54,16 @@ namespace fenrivo.Services.Configurations.Recovery
                 return null;
             }
 
-            var logFileLines = File.ReadAllLines(logFile.FullName);
+            string[] logFileLines;
+            // A locked or unreadable log, like a bad one, means nothing to recover.
+            try
+            {
+                logFileLines = File.ReadAllLines(logFile.FullName);
+            }
+            catch
+            {
+                return null;
+            }
             var jsonLineIndex = -1;
 
             // Scans backward so the last delimiter wins; stops at 1 because the JSON is the line
