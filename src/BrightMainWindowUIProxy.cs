@@ -142,8 +142,7 @@ namespace fenrivo
         }
 
         /// <summary>
-        /// Progress and fail pages are kept; only consent-related pages are rebuilt on the next
-        /// show.
+        /// The progress page is kept; only consent-related pages are rebuilt on the next show.
         /// </summary>
         public override void clean_agree_pages()
         {

@@ -121,7 +121,7 @@ namespace fenrivo {
 
 		public override void clean_agree_pages() {
 			// Clears the cached consent and close pages so the next show builds them fresh. The
-			// fail and progress pages stay cached.
+			// progress page stays cached.
 			agree_page = null;
 			eula_page = null;
 			close_page = null;
