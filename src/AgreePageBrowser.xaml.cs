@@ -4,7 +4,7 @@ using System.Windows.Controls;
 namespace fenrivo
 {
     /// <summary>
-    /// Interaction logic for AgreePage.xaml
+    /// Interaction logic for AgreePageBrowser.xaml
     /// </summary>
     public partial class AgreePageBrowser : Page
     {

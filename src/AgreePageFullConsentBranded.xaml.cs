@@ -1,54 +1,53 @@
-using System.Windows;
+using System;
+using System.Diagnostics;
 using System.Windows.Controls;
 
-namespace fenrivo
-{
-    /// <summary>
-    /// Interaction logic for AgreePageFullConsent.xaml
-    /// </summary>
-    public partial class AgreePageFullConsentBrandedOld : Page
-    {
-        private readonly MainWindowUIProxyBranded ui_proxy;
-        private readonly Conf conf = Conf.Instance;
-        private readonly Log log = Log.Instance;
+namespace fenrivo  {
+    /// Interaction logic for AgreePageFullConsentBranded.xaml
+    public partial class AgreePageFullConsentBranded : Page  {
 
-        public AgreePageFullConsentBrandedOld(MainWindowUIProxyBranded _ui_proxy)
-        {
-            this.ui_proxy = _ui_proxy;
+        readonly MainWindowUIProxyBranded ui_proxy;
+        readonly Conf conf = Conf.Instance;
+        readonly Log log = Log.Instance;
+
+        public AgreePageFullConsentBranded(MainWindowUIProxyBranded _ui_proxy) {
+
+            ui_proxy = _ui_proxy;
+
             InitializeComponent();
+            Sla_url.NavigateUri=new Uri("https://" + Conf.Instance.Normetia_domain + "/legal/sla");
+            Legal_url.NavigateUri=new Uri("https://" + Conf.Instance.Normetia_domain + "/legal/privacy");
         }
 
-        private void Hyperlink_RequestNavigate(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)
-        {
-            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.AbsoluteUri));
+        private void Hyperlink_RequestNavigate(object sender, System.Windows.Navigation.RequestNavigateEventArgs e) {
+            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
             e.Handled = true;
         }
 
-        private void close_btn_Click(object sender, RoutedEventArgs e)
+        private void agree_btn_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            Log.Instance.perr("vpn_close_btn_click");
-            // Treated as a click on the window's X rather than closing here, so the proxy decides
-            // what happens.
+            Log.Instance.perr("vpn_consent_agree_click", "", null, null, false, false, 5000);
+            ui_proxy.user_agreed_to_terms();
+        }
+
+        private void close_btn_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            Log.Instance.perr("vpn_close_btn_click", "", null, null, false, false, 5000);
+            // The close button reuses the handler for the window's X, so the same close
+            // confirmation follows.
             ui_proxy.main_window_x_clicked();
         }
 
-        private void agree_btn_Click(object sender, RoutedEventArgs e)
+        private void not_agree_btn_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            Log.Instance.perr("vpn_consent_agree_click");
-            ui_proxy.user_agreed_to_terms();
-        }
-        private void not_agree_btn_Click(object sender, RoutedEventArgs e)
-        {
-            // As on the browser page, this opens the premium page instead of refusing the terms.
-            Log.Instance.perr("vpn_consent_buy_premium_click");
-            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://" + Conf.Instance.Normetia_domain + "/premium?ref=win_installer_consent"));
+            Log.Instance.perr("vpn_consent_buy_premium_click", "", null, null, false, false, 5000);
+            Process.Start(new ProcessStartInfo("https://" + Conf.Instance.Normetia_domain + "/premium?ref=win_installer_consent"));
         }
 
-        private void login_btn_Click(object sender, RoutedEventArgs e)
+        private void login_btn_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            // This reuses the browser page's event name, so the log cannot tell the two pages
-            // apart.
-            Log.Instance.perr("browser_consent_have_plus_click");
+            // This event name differs from the one used by the non-branded page for the same link.
+            Log.Instance.perr("vpn_consent_have_plus_click", "", null, null, false, false, 5000);
             ui_proxy.open_login_dialog(sender);
             e.Handled = true;
         }

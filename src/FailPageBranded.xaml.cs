@@ -7,7 +7,7 @@ using System.Windows.Controls;
 namespace fenrivo
 {
     /// <summary>
-    /// Interaction logic for FailPage.xaml
+    /// Interaction logic for FailPageBranded.xaml
     /// </summary>
     public partial class FailPageBranded : Page
     {
