@@ -25,7 +25,7 @@ namespace fenrivo
         void Open_next_step(object sender)
         {
             // Background thread so the two-second wait never blocks the UI thread.
-            Thread nt = new Thread(() =>
+            Thread next_step_thread = new Thread(() =>
             {
 
                 Thread.Sleep(2000);
@@ -36,10 +36,10 @@ namespace fenrivo
                 }));
             });
 
-            nt.SetApartmentState(System.Threading.ApartmentState.STA);
+            next_step_thread.SetApartmentState(System.Threading.ApartmentState.STA);
             // Background, so a pending wait never keeps the process alive after the window closes.
-            nt.IsBackground = true;
-            nt.Start();
+            next_step_thread.IsBackground = true;
+            next_step_thread.Start();
 
         }
 

@@ -20,7 +20,7 @@ namespace fenrivo
         void Open_next_step(object sender)
         {
 
-            var open_url_thread = new System.Threading.Thread(() =>
+            var next_step_thread = new System.Threading.Thread(() =>
             {
                 // Holds the hello page for two seconds before moving on. The constructor starts
                 // this timer, so each HelloPurple instance advances the flow once.
@@ -30,9 +30,9 @@ namespace fenrivo
                     ui_proxy.move_from_hello_page();
                 }));
             });
-            open_url_thread.SetApartmentState(System.Threading.ApartmentState.STA);
-            open_url_thread.IsBackground = true;
-            open_url_thread.Start();
+            next_step_thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            next_step_thread.IsBackground = true;
+            next_step_thread.Start();
 
         }
     }

@@ -243,8 +243,8 @@ namespace fenrivo
         // The verifier itself is sent later with the one-time token, so the server can match the
         // two requests. A 32-byte digest encodes to 43 base64url characters when padding is
         // dropped.
-        var ver = Util.random_base64url(32);
-        var hash = Util.base64urlencode_no_padding(Util.sha256(ver));
+        var verifier = Util.random_base64url(32);
+        var hash = Util.base64urlencode_no_padding(Util.sha256(verifier));
 
         // Listens on loopback only, on a free port. HttpListener needs the prefix to end in "/",
         // which the format string supplies.
@@ -262,8 +262,8 @@ namespace fenrivo
         HttpListenerResponse response = context.Response;
         // The reply goes back before the login call so the browser moves on at once. The meta
         // refresh after one second and the script both send it to the close page.
-        string pageurl = $"<html><head><meta http-equiv='refresh' content='1;url=https://{normetia_domain}/installer_login_close'></head><body>Please return to the app...<script>location.href='https://{normetia_domain}/installer_login_close';</script></body></html>";
-        byte[] responseBuffer = Encoding.UTF8.GetBytes(pageurl);
+        string close_html = $"<html><head><meta http-equiv='refresh' content='1;url=https://{normetia_domain}/installer_login_close'></head><body>Please return to the app...<script>location.href='https://{normetia_domain}/installer_login_close';</script></body></html>";
+        byte[] responseBuffer = Encoding.UTF8.GetBytes(close_html);
         response.ContentLength64 = responseBuffer.Length;
         Stream output = response.OutputStream;
         output.Write(responseBuffer, 0, responseBuffer.Length);
@@ -274,7 +274,7 @@ namespace fenrivo
 
         // Sets Conf.Instance.Plus_user on this thread; the check below on the UI thread reads the
         // result.
-        login_by_token(ott, ver, get_csrf());
+        login_by_token(ott, verifier, get_csrf());
         listener.Stop();
         // Background work is done, now back in GUI thread.
         (sender as Hyperlink).Dispatcher.Invoke(() =>
@@ -356,8 +356,8 @@ namespace fenrivo
       {
         var handler = new MainWindowUIProxy.ReplacementConfirmHandler(this.install_flow);
 
-        string aux_product_name = MainWindowUIProxy.get_installed_product_name(Conf.Instance.Installed_appid ?? "");
-        string title = $"Installing {product_name} will replace your existing {aux_product_name} app.";
+        string installed_product_name = MainWindowUIProxy.get_installed_product_name(Conf.Instance.Installed_appid ?? "");
+        string title = $"Installing {product_name} will replace your existing {installed_product_name} app.";
         string subtitle = "Do you want to continue?";
 
         replace_confirm_page = new CloseConfirmPageRebranded(handler, title, subtitle);
@@ -497,12 +497,12 @@ namespace fenrivo
         var header = headers[i];
         if (header.IndexOf(name) != -1)
         {
-          var francs = header.Split(',');
-          for (int j=0; j<francs.Length; j++)
+          var cookies = header.Split(',');
+          for (int j=0; j<cookies.Length; j++)
           {
-            if (francs[j].IndexOf(name) != -1)
+            if (cookies[j].IndexOf(name) != -1)
             {
-              var parts = francs[j].Split(';');
+              var parts = cookies[j].Split(';');
               for (int k=0; k<parts.Length; k++)
               {
                 if (parts[k].IndexOf(name) != -1)

@@ -42,11 +42,11 @@ namespace fenrivo.Services.Plans
         public static PlusPlanDetailsDto BuildDto(PlusPlan plan, UpgradeReferencePoint reference)
         {
             // References without a mapping fall back to the "unknown" suffix rather than failing.
-            var refSuffix = _refMap.TryGetValue(reference, out var v) ? v : "unknown";
+            var refSuffix = _refMap.TryGetValue(reference, out var mappedRef) ? mappedRef : "unknown";
             // The prefix already ends with an underscore, so this yields a double underscore, e.g.
             // "install_mini_v2__cancel_screen".
             var referer = $"{RefererPrefix}_{refSuffix}";
-            var planId = _planMap.TryGetValue(plan, out var v2) ? v2 : "";
+            var planId = _planMap.TryGetValue(plan, out var mappedPlanId) ? mappedPlanId : "";
             return new PlusPlanDetailsDto(
                 referer: referer,
                 planId: planId,
