@@ -30,13 +30,13 @@ namespace fenrivo
 
                 Thread.Sleep(2000);
 
-                (sender as TextBlock).Dispatcher.Invoke((() =>
+                (sender as TextBlock).Dispatcher.Invoke(() =>
                 {
                     ui_proxy.move_from_hello_page();
-                }));
+                });
             });
 
-            next_step_thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            next_step_thread.SetApartmentState(ApartmentState.STA);
             // Background, so a pending wait never keeps the process alive after the window closes.
             next_step_thread.IsBackground = true;
             next_step_thread.Start();

@@ -440,7 +440,7 @@ namespace fenrivo
     /// </summary>
     private void set_user_conf(string sid, string user_info)
     {
-      JObject user = new JObject();
+      JObject user;
       try
       {
         user = JObject.Parse(Uri.UnescapeDataString(user_info));
@@ -507,8 +507,7 @@ namespace fenrivo
               {
                 if (parts[k].IndexOf(name) != -1)
                 {
-                  var cookieHeader = parts[k];
-                  value = cookieHeader.Split(new[] { '=' }, 2)[1];
+                  value = parts[k].Split(new[] { '=' }, 2)[1];
                   break;
                 }
               }

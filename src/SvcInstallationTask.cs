@@ -145,7 +145,7 @@ namespace fenrivo
         {
             // Overwrites the download start time; from here it measures the install only.
             start_time = DateTime.Now;
-            log.info($"starting svc component installation...");
+            log.info("starting svc component installation...");
             Task_state = State.INSTALL;
 
             setup_file = conf.get_tmp_file(conf.Setup_file);

@@ -51,7 +51,7 @@ namespace fenrivo.Services.Configurations
             };
 
             Process proc = Process.GetCurrentProcess();
-            string name = proc.ProcessName.ToLower(System.Globalization.CultureInfo.InvariantCulture);
+            string name = proc.ProcessName.ToLower(CultureInfo.InvariantCulture);
             // Windows may append a " (<number>)" if a process with the same name 
             // is running already
             name = Regex.Replace(name, " \\(\\d+\\)$", "");
@@ -151,8 +151,8 @@ namespace fenrivo.Services.Configurations
             {
                 int cs = int.Parse(cs_match.Groups[1].Value);
                 file_name_config.Force_consent_screen = cs;
-                var en = Experiment.CreateEnabled("installer_agree_consent_screen", $"cs{cs}", cs);
-                file_name_config.Experiments_configuration.Add(en);
+                file_name_config.Experiments_configuration.Add(
+                    Experiment.CreateEnabled("installer_agree_consent_screen", $"cs{cs}", cs));
             }
         }
 

@@ -8,7 +8,7 @@ namespace fenrivo.Services.Configurations
     /// <summary>
     /// Provides logic for assessing whether the specified file name represents an 
     /// installer intended for reclick installation, and if so retrieves an instance of
-    /// <see cref="ReClickConfiguration"/>.
+    /// <see cref="FileNameConfiguration"/>.
     /// </summary>.
     public class ReClickInstallationConfiguration : InstallationConfigurationBase
     {
